@@ -533,7 +533,7 @@ namespace excelDataTransformer2
 					if (line.Split(':')[1] == "neededColumsHAData")
 					{
 						neededColumsHAData.Clear();
-						int sizeList = int.Parse(line.Split(":")[2]);
+						int sizeList = int.Parse(line.Split(':')[2]);
 						string arrayStrings = line.Split(':')[3];
 
 						for (int i = 0; i < sizeList; i++)
@@ -544,7 +544,7 @@ namespace excelDataTransformer2
 					if (line.Split(':')[1] == "neededColumsPC300Data")
 					{
 						neededColumsPC300Data.Clear();
-						int sizeList = int.Parse(line.Split(":")[2]);
+						int sizeList = int.Parse(line.Split(':')[2]);
 						string arrayStrings = line.Split(':')[3];
 
 						for (int i = 0; i < sizeList; i++)
@@ -555,7 +555,7 @@ namespace excelDataTransformer2
 					if (line.Split(':')[1] == "neededColumsPCBuurtData")
 					{
 						neededColumsPCBuurtData.Clear();
-						int sizeList = int.Parse(line.Split(":")[2]);
+						int sizeList = int.Parse(line.Split(':')[2]);
 						string arrayStrings = line.Split(':')[3];
 
 						for (int i = 0; i < sizeList; i++)
@@ -603,7 +603,7 @@ namespace excelDataTransformer2
 				if (line.StartsWith("TABLENAMES:DROP"))
 				{
 					privacyTableNames.Clear();
-					int sizeList = int.Parse(line.Split(":")[2]);
+					int sizeList = int.Parse(line.Split(':')[2]);
 					string arrayStrings = line.Split(':')[3];
 
 					for (int i = 0; i < sizeList; i++)
