@@ -761,10 +761,6 @@ namespace excelDataTransformer2
 				{
 					formattedText.Add(createText(theWholeExcel, i, true, neededColums,sheetIndex));
 				}
-				else if (i - 1 == 0)
-				{
-					formattedText.Add(createText(theWholeExcel, i,true, neededColums, sheetIndex));
-				}
 				else
 				{
 					formattedText.Add(createText(theWholeExcel, i,false, neededColums, sheetIndex));

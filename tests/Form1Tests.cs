@@ -136,5 +136,33 @@ namespace excelDataTransformer2.Tests
 				Form1.sqlCodeReady = false;
 			}
 		}
+
+		// Counts the rows that createPC300DataBase inserts from a sheet of the given length.
+		static int insertedRows(int rowCount)
+		{
+			var sheet = new DataTable();
+			for (int column = 0; column < 3; column++)
+			{
+				sheet.Columns.Add();
+			}
+			for (int row = 0; row < rowCount; row++)
+			{
+				sheet.Rows.Add(row, "code", "pc300");
+			}
+			Form1.theWholeExcelPC300Data = new DataSet();
+			Form1.theWholeExcelPC300Data.Tables.Add(sheet);
+			using (var connection = Form1.createConnection("Data Source=:memory:"))
+			{
+				Form1.createPC300DataBase(connection);
+				return int.Parse(query(connection, "SELECT COUNT(*) FROM PC300Data")[0]);
+			}
+		}
+
+		[Fact]
+		public void insertBatchesEndWithoutCommaAtBatchEndAndLastRow()
+		{
+			Assert.Equal(2, insertedRows(2));
+			Assert.Equal(450, insertedRows(450));
+		}
 	}
 }
