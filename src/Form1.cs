@@ -901,6 +901,10 @@ namespace excelDataTransformer2
 		//used for variabele testing
 		public static void debugger(string debugmessage, bool on)
 		{
+			if (on)
+			{
+				Console.WriteLine(debugmessage);
+			}
 		}
 	}
 }

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SQLite;
@@ -163,6 +164,35 @@ namespace excelDataTransformer2.Tests
 		{
 			Assert.Equal(2, insertedRows(2));
 			Assert.Equal(450, insertedRows(450));
+		}
+
+		[Fact]
+		public void debugSQLCodeFlagWritesCreateTableToConsole()
+		{
+			var console = Console.Out;
+			var output = new StringWriter();
+			Console.SetOut(output);
+			try
+			{
+				using (var connection = Form1.createConnection("Data Source=:memory:"))
+				{
+					Form1.importedSQLCommandLines = new List<string> { "changeVar:debugSQLCode:true" };
+					Form1.runChangeVariables();
+					Form1.createTable(connection, new List<int> { 0, 1 }, new List<int>(), "aan");
+					Assert.Contains("CREATE TABLE aan(_0 STRING ,_1 STRING );", output.ToString());
+
+					Form1.importedSQLCommandLines = new List<string> { "changeVar:debugSQLCode:false" };
+					Form1.runChangeVariables();
+					Form1.createTable(connection, new List<int> { 0 }, new List<int>(), "uit");
+					Assert.DoesNotContain("uit", output.ToString());
+				}
+			}
+			finally
+			{
+				Console.SetOut(console);
+				Form1.debugSQLCode = false;
+				Form1.importedSQLCommandLines.Clear();
+			}
 		}
 	}
 }
