@@ -326,7 +326,7 @@ namespace excelDataTransformer2
 						messageBoxWrongInput("sluit het bestand dat u wilt openen eerst af", "close otherFile", MessageBoxButtons.OK, MessageBoxIcon.Error);
 					}
 				}
-				importPC300LB.Text = filepath.Split('\\')[filepath.Split('\\').Length - 1];
+				importPC300LB.Text = Path.GetFileName(filepath);
 			}
 		}
 
@@ -391,10 +391,10 @@ namespace excelDataTransformer2
 					}
 				}
 			}
-			// This keeps the part after the last backslash: "C:\data\praktijk.xlsx" gives
+			// This keeps the file name of the path: "C:\data\praktijk.xlsx" gives
 			// "praktijk.xlsx". The saved file is then "ReturnDataBase praktijk.xlsx.db". On cancel
 			// the name is empty.
-			excelFileName = filepath.Split('\\')[filepath.Split('\\').Length - 1];
+			excelFileName = Path.GetFileName(filepath);
 			importLB.Text = excelFileName;
 			// A workbook from an earlier successful import still counts as ready after a cancelled
 			// or failed import.
@@ -437,7 +437,7 @@ namespace excelDataTransformer2
 					messageBoxWrongInput("sluit het bestand dat u wilt openen eerst af", "close otherFile", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 				}
-				importCodeLB.Text = fileDir.Split('\\')[fileDir.Split('\\').Length - 1];
+				importCodeLB.Text = Path.GetFileName(fileDir);
 			}
 
 		public static void run(object o, EventArgs e)
