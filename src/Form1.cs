@@ -892,9 +892,8 @@ namespace excelDataTransformer2
 			{
 				debugger("could not astablish a connection to datatransformer.db, Trown exeption: " + ex, debugConnection);
 				debugger("check if there is a filepath", debugConnection);
+				throw;
 			}
-			// If Open fails, the connection is still returned unopened, and later commands on it
-			// throw.
 			return sqlite_conn_illegal;
 		}
 
