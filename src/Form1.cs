@@ -337,7 +337,7 @@ namespace excelDataTransformer2
 
 			foreach (string line in comandLines)
 			{
-				SQLiteCommand e = (SQLiteCommand)connection.CreateCommand();
+				SQLiteCommand e = connection.CreateCommand();
 				e.CommandText = line;
 				e.ExecuteNonQuery();
 			}
@@ -512,7 +512,7 @@ namespace excelDataTransformer2
 		{
 			foreach (string tableName in privacyTableNames)
 			{
-				SQLiteCommand e = (SQLiteCommand)connection.CreateCommand();
+				SQLiteCommand e = connection.CreateCommand();
 				e.CommandText = "DROP TABLE " + tableName + ";";
 				// There is no IF EXISTS, so every name in privacyTableNames must exist by now,
 				// including tables the script creates, such as vals. Otherwise ExecuteNonQuery
@@ -639,7 +639,7 @@ namespace excelDataTransformer2
 				// Each line is sent as its own command, so a statement must fit on one line.
 				if (!line.StartsWith("changeVar") && !line.StartsWith("DEBUG") && !line.StartsWith("TABLENAMES"))
 				{
-					SQLiteCommand command = (SQLiteCommand)connection.CreateCommand();
+					SQLiteCommand command = connection.CreateCommand();
 					command.CommandText = line;
 					command.ExecuteNonQuery();
 				}
@@ -653,7 +653,7 @@ namespace excelDataTransformer2
 			{
 				if (!line.StartsWith("changeVar") && !line.StartsWith("DEBUG") && !line.StartsWith("TABLENAMES"))
 				{
-					SQLiteCommand command = (SQLiteCommand)connection.CreateCommand();
+					SQLiteCommand command = connection.CreateCommand();
 					command.CommandText = line;
 					command.ExecuteNonQuery();
 				}
@@ -739,7 +739,7 @@ namespace excelDataTransformer2
 			}
 
 			//insert data
-			SQLiteCommand command = (SQLiteCommand)connection.CreateCommand();
+			SQLiteCommand command = connection.CreateCommand();
 			debugger(destinationtable + textFormulation + ";", debugSQLCode);
 			command.CommandText = destinationtable + textFormulation + ";";
 			command.ExecuteNonQuery();
@@ -854,7 +854,7 @@ namespace excelDataTransformer2
 
 			//make the table
 			debugger(sqlcommandPrefix, debugSQLCode);
-			SQLiteCommand command = (SQLiteCommand)connection.CreateCommand();
+			SQLiteCommand command = connection.CreateCommand();
 			command.CommandText = sqlcommandPrefix;
 			command.ExecuteNonQuery();
 		}
@@ -862,7 +862,7 @@ namespace excelDataTransformer2
 		public static bool checkIfTableExists(SQLiteConnection connection, string tableName)
 		{
 			//check if table exists
-			SQLiteCommand tableExistsCommand = (SQLiteCommand)connection.CreateCommand();
+			SQLiteCommand tableExistsCommand = connection.CreateCommand();
 			tableExistsCommand.CommandText = "SELECT name FROM sqlite_master WHERE type='table' AND name = @tableName;";
 			tableExistsCommand.Parameters.AddWithValue("@tableName", tableName);
 			// This returns true only when the stored name equals tableName exactly.

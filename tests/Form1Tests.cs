@@ -37,7 +37,7 @@ namespace excelDataTransformer2.Tests
 		static List<string> query(SQLiteConnection connection, string sql)
 		{
 			var rows = new List<string>();
-			SQLiteCommand command = (SQLiteCommand)connection.CreateCommand();
+			SQLiteCommand command = connection.CreateCommand();
 			command.CommandText = sql;
 			using (var reader = command.ExecuteReader())
 			{
