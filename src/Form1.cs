@@ -337,9 +337,9 @@ namespace excelDataTransformer2
 
 			foreach (string line in comandLines)
 			{
-				SQLiteCommand e = connection.CreateCommand();
-				e.CommandText = line;
-				e.ExecuteNonQuery();
+				SQLiteCommand command = connection.CreateCommand();
+				command.CommandText = line;
+				command.ExecuteNonQuery();
 			}
 		}
 
@@ -403,7 +403,7 @@ namespace excelDataTransformer2
 
 		public static void importSQL(object o, EventArgs e)
 			{
-				string fileDir = "";
+				string filepath = "";
 			using (OpenFileDialog fd = new OpenFileDialog())
 				{
 					fd.InitialDirectory = Directory.GetDirectoryRoot(Directory.GetCurrentDirectory());
@@ -416,10 +416,10 @@ namespace excelDataTransformer2
 						// The list is cleared, so a new file replaces the old lines rather than
 						// adding to them.
 						importedSQLCommandLines.Clear();
-						fileDir = fd.FileName;
+						filepath = fd.FileName;
 
 						string line;
-						using (FileStream fileStream = File.Open(fileDir, FileMode.Open, FileAccess.Read))
+						using (FileStream fileStream = File.Open(filepath, FileMode.Open, FileAccess.Read))
 						{
 							StreamReader datastream = new StreamReader(fileStream);
 							while ((line = datastream.ReadLine()) != null)
@@ -437,7 +437,7 @@ namespace excelDataTransformer2
 					messageBoxWrongInput("sluit het bestand dat u wilt openen eerst af", "close otherFile", MessageBoxButtons.OK, MessageBoxIcon.Error);
 				}
 				}
-				importCodeLB.Text = Path.GetFileName(fileDir);
+				importCodeLB.Text = Path.GetFileName(filepath);
 			}
 
 		public static void run(object o, EventArgs e)
@@ -447,9 +447,9 @@ namespace excelDataTransformer2
 			clearDB();
 			bool copyableDatabase = false;
 			//connection for internal database
-			SQLiteConnection sqlite_conn_illegal1 = createConnection("Data Source=datatransformer2.db;Version=3;New=True;");
+			SQLiteConnection connection = createConnection("Data Source=datatransformer2.db;Version=3;New=True;");
 
-			SQLiteConnection sqlite_conn_illegal2 = createConnection("Data Source=resultDataTransformer.db;Version=3;New=True;");
+			SQLiteConnection resultConnection = createConnection("Data Source=resultDataTransformer.db;Version=3;New=True;");
 
 			if (sqlCodeReady)
 			{
@@ -461,26 +461,26 @@ namespace excelDataTransformer2
 			
 			if (theWholeExcelHADataReady)
 			{
-				createPatientDataBase(sqlite_conn_illegal1);
+				createPatientDataBase(connection);
 			}
 		
 			if (theWholeExcelPC300DataReady)
 			{
-				createPC300DataBase(sqlite_conn_illegal1);
-				createPCBuurtDataBase(sqlite_conn_illegal1);
+				createPC300DataBase(connection);
+				createPCBuurtDataBase(connection);
 			}
 			else
 			{
 				// Without an imported lookup workbook, the built-in resource builds the lookup
 				// tables one line per command.
-				defaultPC300Excel(sqlite_conn_illegal1);
+				defaultPC300Excel(connection);
 			}
 			// When getTestExcelBool is set, only the tables are built: no script, drop or copy.
 			if (!getTestExcelBool)
 			{
 				if (sqlCodeReady)
 				{
-					runImportedSQLCode(sqlite_conn_illegal1);
+					runImportedSQLCode(connection);
 					// Resetting the flag makes the next run use the built-in script unless a file
 					// is imported again.
 					sqlCodeReady = false;
@@ -488,7 +488,7 @@ namespace excelDataTransformer2
 				}
 				else
 				{
-					runDefaultSQLCode(sqlite_conn_illegal1);
+					runDefaultSQLCode(connection);
 					copyableDatabase = true;
 				}
 
@@ -496,28 +496,28 @@ namespace excelDataTransformer2
 				{
 					// The drop runs after the scripts, which still need the source tables, and
 					// before the copy, so the saved file lacks them.
-					dropTables(sqlite_conn_illegal1);
+					dropTables(connection);
 				}
 				if (copyableDatabase)
 				{
-					copyDatabase(sqlite_conn_illegal1);
+					copyDatabase(connection);
 				}
 			}
 			
-			sqlite_conn_illegal1.Close();
-			sqlite_conn_illegal2.Close();
+			connection.Close();
+			resultConnection.Close();
 		}
 
 		public static void dropTables(SQLiteConnection connection)
 		{
 			foreach (string tableName in privacyTableNames)
 			{
-				SQLiteCommand e = connection.CreateCommand();
-				e.CommandText = "DROP TABLE " + tableName + ";";
+				SQLiteCommand command = connection.CreateCommand();
+				command.CommandText = "DROP TABLE " + tableName + ";";
 				// There is no IF EXISTS, so every name in privacyTableNames must exist by now,
 				// including tables the script creates, such as vals. Otherwise ExecuteNonQuery
 				// throws and the copy never runs.
-				e.ExecuteNonQuery();
+				command.ExecuteNonQuery();
 			}
 		}
 
@@ -881,12 +881,12 @@ namespace excelDataTransformer2
 		public static SQLiteConnection createConnection(string location)
 		{
 			//connect
-			SQLiteConnection sqlite_conn_illegal = new SQLiteConnection(location);
+			SQLiteConnection connection = new SQLiteConnection(location);
 
 			//open connection
 			try
 			{
-				sqlite_conn_illegal.Open();
+				connection.Open();
 			}
 			catch (Exception ex)
 			{
@@ -894,7 +894,7 @@ namespace excelDataTransformer2
 				debugger("check if there is a filepath", debugConnection);
 				throw;
 			}
-			return sqlite_conn_illegal;
+			return connection;
 		}
 
 		//used for variabele testing
